@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that reacts while the laser beam reaches it.
+/// </summary>
+public interface ILaserReceiver
+{
+    void ReceiveLaser();
+}
