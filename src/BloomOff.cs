@@ -12,6 +12,7 @@ public class BloomOff : MonoBehaviour {
         if (volume != null && volume.profile.TryGet<Bloom>(out var tempBloom))
         {
             bloom = tempBloom;
+            bloom.active = false;
         }
         else
         {

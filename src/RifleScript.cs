@@ -125,7 +125,7 @@ public class RifleScript : MonoBehaviour
             }
             else
             {
-                trailPos2 = Camera.main.transform.forward * 1000;
+                trailPos2 = Camera.main.transform.position + Camera.main.transform.forward * 1000;
             }
 
             GameObject trailInstance = Instantiate(shotTrail, trailPos1.position, Quaternion.identity);

@@ -102,7 +102,7 @@ public class TurretDimensionalScript : MonoBehaviour, IShootable
     IEnumerator raycastPlayerPos(Transform origin) {
         Vector3 dirToPlayer = -((origin.position + (dimensionOffset * 1000f)) - player.position).normalized;
         yield return new WaitForSeconds(0.1f);
-        if (Physics.Raycast(origin.position, dirToPlayer, out RaycastHit hitInfo, maxDistance))
+        if (Physics.Raycast(origin.position + (dimensionOffset * 1000f), dirToPlayer, out RaycastHit hitInfo, maxDistance))
         {
             if (hitInfo.collider != null )
             {
