@@ -31,9 +31,9 @@ public class AdjustTimeScale : MonoBehaviour
         }
         else if (Input.GetAxis("Mouse ScrollWheel") < 0f) // Scroll down
         {
-            // Subtracts only at 0.2 or above, so the scale bottoms out around 0.1 and never
-            // reaches zero.
-            if (Time.timeScale >= 0.2f)
+            // Subtracts only above 0.15, so the scale bottoms out around 0.1 and never reaches
+            // zero.
+            if (Time.timeScale > 0.15f)
             {
                 Time.timeScale -= 0.1f;
             }
