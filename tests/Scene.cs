@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +14,7 @@ public abstract class Scene
     protected Scene()
     {
         Engine.Reset();
+        Spawned.all.Clear();
         PlayerPreferencesHandler.sensitivity = 2f;
     }
 
@@ -31,7 +34,15 @@ public abstract class Scene
         return go;
     }
 
-    /// <summary>A floor under y 0, the player standing on it, the main camera (with CameraShaker) and the weapon camera.</summary>
+    /// <summary>A prefab whose live copies are recorded in Spawned.</summary>
+    protected static GameObject Prefab(string name)
+    {
+        var prefab = Engine.Prefab(name);
+        prefab.AddComponent<Spawned>();
+        return prefab;
+    }
+
+    /// <summary>A floor under the player, the player on it, the main camera (with CameraShaker) and the weapon camera.</summary>
     protected static PlayerMovement Player(Vector3 position)
     {
         Box("Floor", position + new Vector3(0, -1.5f, 0), new Vector3(50, 1, 50));
@@ -55,5 +66,25 @@ public abstract class Scene
         Engine.Step();
     }
 
+    protected static void Seconds(float seconds)
+    {
+        Input.Hold();
+        Engine.Step((int)System.Math.Round(seconds / Engine.frameTime));
+    }
+
+    /// <summary>Sets a private serialized field, as the inspector would.</summary>
+    protected static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
     protected static void NoErrors() => Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Error"));
+}
+
+/// <summary>Put on a prefab: records each live copy made of it.</summary>
+public class Spawned : MonoBehaviour
+{
+    public static readonly List<GameObject> all = new List<GameObject>();
+
+    void Awake() => all.Add(gameObject);
+
+    public static List<GameObject> Of(string prefab) => all.Where(g => g.name == prefab + "(Clone)").ToList();
 }
