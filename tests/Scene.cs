@@ -79,12 +79,17 @@ public abstract class Scene
     protected static void NoErrors() => Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Error"));
 }
 
-/// <summary>Put on a prefab: records each live copy made of it.</summary>
+/// <summary>Put on a prefab: records each live copy made of it and where it appeared.</summary>
 public class Spawned : MonoBehaviour
 {
-    public static readonly List<GameObject> all = new List<GameObject>();
+    public static readonly List<Spawned> all = new List<Spawned>();
+    public Vector3 origin;
 
-    void Awake() => all.Add(gameObject);
+    void Awake()
+    {
+        origin = transform.position;
+        all.Add(this);
+    }
 
-    public static List<GameObject> Of(string prefab) => all.Where(g => g.name == prefab + "(Clone)").ToList();
+    public static List<Spawned> Of(string prefab) => all.Where(s => s.gameObject.name == prefab + "(Clone)").ToList();
 }
