@@ -20,10 +20,9 @@ static class Program
         return go;
     }
 
-    static GameObject Box(string name, Vector3 position, Vector3 size, Quaternion rotation = default)
+    static GameObject Box(string name, Vector3 position, Vector3 size)
     {
         var go = Obj(name, position);
-        go.transform.rotation = rotation.w == 0 ? Quaternion.identity : rotation;
         go.AddComponent<BoxCollider>().size = size;
         return go;
     }
@@ -99,7 +98,8 @@ static class Program
 
         // A laser to the left whose beam a mirror turns onto a receiver that opens a sliding door.
         Obj("Laser", new Vector3(-10, 1.5f, 5)).AddComponent<LaserScript>().transform.rotation = Quaternion.Euler(0, 90, 0);
-        var mirror = Box("Mirror", new Vector3(-5, 1.5f, 5), new Vector3(0.1f, 2, 2), Quaternion.Euler(0, 45, 0));
+        var mirror = Box("Mirror", new Vector3(-5, 1.5f, 5), new Vector3(0.1f, 2, 2));
+        mirror.transform.rotation = Quaternion.Euler(0, 45, 0);
         mirror.tag = "Mirror";
         mirror.AddComponent<Rigidbody>().isKinematic = true;
         mirror.AddComponent<MirrorMove>().holdPoint = cam.transform;

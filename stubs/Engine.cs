@@ -32,12 +32,12 @@ namespace UnityEngine
             float dt = frameTime * Time.timeScale;
             Time.deltaTime = dt;
             Time.clock += dt;
-            foreach (var mb in Scripts().Where(mb => !mb.started))
-            {
-                if (!Runs(mb) || mb.started) continue;
-                mb.started = true;
-                Send(mb, "Start");
-            }
+            foreach (var mb in Scripts())
+                if (Runs(mb) && !mb.started)
+                {
+                    mb.started = true;
+                    Send(mb, "Start");
+                }
             if (Time.timeScale > 0 && Time.fixedDeltaTime > 0)
             {
                 fixedTime += dt;

@@ -75,7 +75,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute))) continue;
                     object value = f.GetValue(from);
                     if (value is Object o && o is not null && map.TryGetValue(o, out var mapped)) value = mapped;
                     else if (value is Array array) value = array.Clone();
