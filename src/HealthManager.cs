@@ -47,6 +47,8 @@ public class HealthManager : MonoBehaviour
 
     public void TakeDamage(float amount)
     {
+        // Once dead, further hits are ignored, so Die runs only once.
+        if (currentHealth <= 0f) return;
         currentHealth -= amount;
         // Clamped to between zero and maxHealth, so negative damage heals only up to max.
         currentHealth = Mathf.Clamp(currentHealth, 0, maxHealth);
@@ -56,7 +58,6 @@ public class HealthManager : MonoBehaviour
             healthBar.value = currentHealth;
         }
 
-        // Further hits at zero call Die again, which can start another scene load.
         if (currentHealth <= 0f)
         {
             Die();

@@ -232,6 +232,7 @@ public class PlayerTests : Scene
         Cursor.lockState = CursorLockMode.Locked;
         health.TakeDamage(100);
         Assert.Equal(0f, health.healthBar.value);
+        health.TakeDamage(10);
         Assert.Equal(new[] { sound }, health.GetComponent<AudioSource>().played);
         Assert.Single(Spawned.Of("Death Effect"));
         Seconds(1.9f);
