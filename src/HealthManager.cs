@@ -48,7 +48,10 @@ public class HealthManager : MonoBehaviour
     public void TakeDamage(float amount)
     {
         // Once dead, further hits are ignored, so Die runs only once.
-        if (currentHealth <= 0f) return;
+        if (currentHealth <= 0f)
+        {
+            return;
+        }
         currentHealth -= amount;
         // Clamped to between zero and maxHealth, so negative damage heals only up to max.
         currentHealth = Mathf.Clamp(currentHealth, 0, maxHealth);
@@ -97,9 +100,9 @@ public class HealthManager : MonoBehaviour
             StartCoroutine(LoadDeathScene());
         }
 
-        // Destroying here also stops the scene-load coroutine, so that pairing never loads the
-        // scene.
-        if (destroyOnDeath)
+        // With a death scene the object is destroyed once the scene loads, as destroying it here
+        // would stop the scene-load coroutine.
+        if (destroyOnDeath && string.IsNullOrEmpty(deathSceneName))
         {
             Destroy(gameObject);
         }
@@ -114,5 +117,9 @@ public class HealthManager : MonoBehaviour
         Cursor.visible = true;
 
         SceneManager.LoadScene(deathSceneName);
+        if (destroyOnDeath)
+        {
+            Destroy(gameObject);
+        }
     }
 }

@@ -259,5 +259,13 @@ public class PlayerTests : Scene
         Assert.Equal(new[] { sound }, carrier.GetComponent<AudioSource>().played);
         Seconds(0.5f);
         Assert.True(carrier == null);
+        var withScene = Health(out _);
+        withScene.destroyOnDeath = true;
+        withScene.deathSceneName = "Death";
+        Frame();
+        withScene.TakeDamage(500);
+        Seconds(2.1f);
+        Assert.Equal("Death", SceneManager.requestedScene);
+        Assert.True(withScene == null);
     }
 }
