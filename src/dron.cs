@@ -85,9 +85,9 @@ public class dron : MonoBehaviour, IShootable
         if (horizontalDist > visionDistance)
             return;
 
-        float angle = Vector3.Angle(transform.forward, direction);
-        // It only turns while the player is already within maxZAngle of its forward direction, so
-        // a player behind it is never tracked.
+        float angle = Vector3.Angle(transform.rotation * Quaternion.Euler(0f, -yRotationOffset, 0f) * Vector3.forward, direction);
+        // It only turns while the player is already within maxZAngle of its front (its forward
+        // turned back by yRotationOffset), so a player behind it is never tracked.
         if (direction.sqrMagnitude > 0.001f && angle <= maxZAngle)
         {
             Quaternion lookRotation = Quaternion.LookRotation(direction, Vector3.up);
@@ -198,8 +198,8 @@ public class dron : MonoBehaviour, IShootable
         Gizmos.DrawWireSphere(transform.position, visionDistance);
 
         Gizmos.color = Color.cyan;
-        Vector3 left = Quaternion.Euler(0f, -maxZAngle, 0f) * transform.forward;
-        Vector3 right = Quaternion.Euler(0f, maxZAngle, 0f) * transform.forward;
+        Vector3 left = transform.rotation * Quaternion.Euler(0f, -maxZAngle - yRotationOffset, 0f) * Vector3.forward;
+        Vector3 right = transform.rotation * Quaternion.Euler(0f, maxZAngle - yRotationOffset, 0f) * Vector3.forward;
         Gizmos.DrawRay(transform.position, left * 5f);
         Gizmos.DrawRay(transform.position, right * 5f);
 

@@ -147,7 +147,7 @@ public class WeaponTests : Scene
     {
         Player(new Vector3(0, 1, 0));
         var drone = Box("Drone", new Vector3(0, 1, 8), Vector3.one).AddComponent<dron>();
-        drone.transform.rotation = Quaternion.LookRotation(new Vector3(0.2f, 0, -1));
+        drone.transform.rotation = Quaternion.LookRotation(new Vector3(0.2f, 0, -1)) * Quaternion.Euler(0, -90, 0);
         drone.projectile = Projectile();
         drone.explodeParticles = Prefab("Explosion");
         drone.bulletSpawn1 = Obj("Barrel 1", new Vector3(1, 1, 8), drone.transform).transform;
@@ -159,6 +159,8 @@ public class WeaponTests : Scene
         Assert.Equal(2, Spawned.Of("Projectile").Count);
         Seconds(0.5f);
         Assert.Equal(4, Spawned.Of("Projectile").Count);
+        var toPlayer = new Vector3(-drone.transform.position.x, 0, -drone.transform.position.z);
+        Assert.True(Vector3.Angle(drone.transform.right, toPlayer) < 3);
         drone.health = 0;
         drone.onShot(Vector3.zero);
         Frame();
