@@ -23,6 +23,7 @@ public class PlayerMovement : MonoBehaviour
     // --- Internal Variables ---
     private Vector3 moveDirection = Vector3.zero;
     private float rotationX = 0;
+    private float defaultWalkSpeed, defaultRunSpeed;
 
     private bool canMove = true;
     public Camera playerCamera;
@@ -36,6 +37,8 @@ public class PlayerMovement : MonoBehaviour
     void Start()
     {
         characterController = GetComponent<CharacterController>();
+        defaultWalkSpeed = walkSpeed;
+        defaultRunSpeed = runSpeed;
 
         Cursor.lockState = CursorLockMode.Locked;
         Cursor.visible = false;
@@ -92,7 +95,7 @@ public class PlayerMovement : MonoBehaviour
         #region crouching
 
         // The speeds were already used above, so crouch speed applies from the next frame on. Each
-        // frame the key is up, walk and run speed are set back to 6 and 12.
+        // frame the key is up, walk and run speed are set back to their values at Start.
         if (Input.GetKey(crouchKey) && canMove)
         {
             characterController.height = crouchHeight;
@@ -102,8 +105,8 @@ public class PlayerMovement : MonoBehaviour
         else
         {
             characterController.height = defaultHeight;
-            walkSpeed = 6f;
-            runSpeed = 12f;
+            walkSpeed = defaultWalkSpeed;
+            runSpeed = defaultRunSpeed;
         }
 
         #endregion
