@@ -9,9 +9,8 @@ public class BloomOff : MonoBehaviour {
     {
         // Logs an error instead of throwing when the volume is unassigned or its profile has no
         // Bloom override.
-        if (volume != null && volume.profile.TryGet<Bloom>(out var tempBloom))
+        if (volume != null && volume.profile.TryGet<Bloom>(out bloom))
         {
-            bloom = tempBloom;
             bloom.active = false;
         }
         else

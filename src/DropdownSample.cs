@@ -15,7 +15,6 @@ public class DropdownSample : MonoBehaviour
     {
         // TMP_Dropdown reports -1 while no option is chosen, and only the dropdown with a
         // placeholder can be in that state.
-        var chose = dropdownWithPlaceholder.value > -1 ? "Selected values:\n"+dropdownWithoutPlaceholder.value+" - "+dropdownWithPlaceholder.value : "Error: Please make a selection";
-        text.text = chose;
+        text.text = dropdownWithPlaceholder.value > -1 ? "Selected values:\n"+dropdownWithoutPlaceholder.value+" - "+dropdownWithPlaceholder.value : "Error: Please make a selection";
     }
 }

@@ -15,11 +15,8 @@ public class LineRendererScript : MonoBehaviour
 
     void Update()
     {
-        Vector3 start = pos1;
-        Vector3 end = pos2;
-
         // Requires the LineRenderer to have at least two positions.
-        lr.SetPosition(0, start);
-        lr.SetPosition(1, end);
+        lr.SetPosition(0, pos1);
+        lr.SetPosition(1, pos2);
     }
 }

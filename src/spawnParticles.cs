@@ -25,8 +25,7 @@ public class spawnParticles : MonoBehaviour
             // If the prefab is missing, the loop keeps running but spawns nothing.
             if (particlePrefab != null)
             {
-                Vector3 spawnPos = transform.position;
-                Instantiate(particlePrefab, spawnPos, Quaternion.identity);
+                Instantiate(particlePrefab, transform.position, Quaternion.identity);
             }
             yield return new WaitForSeconds(spawnInterval);
         }
