@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
-using RawImage = UnityEngine.UI.RawImage;
 public class DimensionChangerScript : MonoBehaviour
 {
     private PlayerMovement plrMovement;
