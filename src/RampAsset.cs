@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.Rendering;
 
@@ -10,6 +9,6 @@ public class RampAsset : ScriptableObject
 {
     public bool up;
     public Gradient gradient = new Gradient();
-    public Int32 size = 16;
-    public Boolean overwriteExisting = true;
+    public int size = 16;
+    public bool overwriteExisting = true;
 }
