@@ -58,24 +58,24 @@ public class RifleScript : MonoBehaviour
         // This is 1 when moving on the ground, else 0. Crouching halves it and running multiplies
         // it by 1.25. It sets the bob frequency, and at 0 the sine stays 0, so the gun rests at
         // defaultPos.
-        float movementCheck = plrMovement.movementCheck && plrMovement.characterController.isGrounded == true ? 1 : 0;
+        float wobbleFactor = plrMovement.movementCheck && plrMovement.characterController.isGrounded == true ? 1 : 0;
 
-        if (movementCheck > 0)
+        if (wobbleFactor > 0)
         {
             if (Input.GetKey(plrMovement.crouchKey) && !Input.GetKey(plrMovement.runKey))
             {
-                movementCheck /= 2;
+                wobbleFactor /= 2;
             }
             else if (Input.GetKey(plrMovement.runKey))
             {
-                movementCheck *= 1.25f;
+                wobbleFactor *= 1.25f;
             }
         }
 
         // The same lerp that drives the bob also pulls the gun back from the recoil offset set
         // when firing.
         transform.localPosition = Vector3.Lerp(transform.localPosition, 
-            defaultPos + new Vector3(0, Mathf.Sin(Time.time * wobbleSpeed * movementCheck) * wobbleSize, 0), Time.deltaTime * recoilReturnSpeedPos);
+            defaultPos + new Vector3(0, Mathf.Sin(Time.time * wobbleSpeed * wobbleFactor) * wobbleSize, 0), Time.deltaTime * recoilReturnSpeedPos);
 
         transform.localRotation = Quaternion.Lerp(transform.localRotation, defaultRot, Time.deltaTime * recoilReturnSpeedRot);
 
