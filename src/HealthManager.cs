@@ -99,11 +99,10 @@ public class HealthManager : MonoBehaviour
         {
             StartCoroutine(LoadDeathScene());
         }
-
-        // With a death scene the object is destroyed once the scene loads, as destroying it here
-        // would stop the scene-load coroutine.
-        if (destroyOnDeath && string.IsNullOrEmpty(deathSceneName))
+        else if (destroyOnDeath)
         {
+            // With a death scene the object is destroyed once the scene loads instead, as
+            // destroying it here would stop the scene-load coroutine.
             Destroy(gameObject);
         }
     }
