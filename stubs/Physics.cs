@@ -157,7 +157,7 @@ namespace UnityEngine
     {
         internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static IEnumerable<Collider> Colliders() => Engine.objects.Where(o => o.activeInHierarchy)
+        static List<Collider> Colliders() => Engine.objects.Where(o => o.activeInHierarchy)
             .SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) =>
@@ -206,7 +206,7 @@ namespace UnityEngine
         /// <summary>Sends OnTriggerEnter to both objects of each trigger pair that has begun to overlap.</summary>
         internal static void UpdateTriggers()
         {
-            var all = Colliders().ToList();
+            var all = Colliders();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
